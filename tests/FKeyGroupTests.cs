@@ -66,7 +66,8 @@ namespace Tests
 
         private MenuItem[] OpenContextMenu(int inNumber)
         {
-            // What ContextMenu.Show does before it tracks the mouse: note the source and pop up.
+            // What ContextMenu.Show does before it tracks the mouse (src_control is the field of
+            // Mono's ContextMenu): note the source and pop up.
             ContextMenu lMenu = LabelText(Key(inNumber)).ContextMenu;
             typeof(ContextMenu).GetField("src_control", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .SetValue(lMenu, LabelText(Key(inNumber)));
