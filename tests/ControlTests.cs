@@ -13,23 +13,17 @@ namespace Tests
     /// <summary>
     /// The handset, the image controls' state drawing and the blink pulses.
     /// </summary>
-    public class ControlTests : IDisposable
+    public class ControlTests : UiTest
     {
         private static readonly Color UNLIT = Color.FromArgb(0xC0, 0xC0, 0xC0);
         private static readonly Color UNLIT_DOWN = Color.FromArgb(0x80, 0x80, 0x80);
 
-        private readonly Form mHost = new Form();
 
         private T Show<T>(T inControl) where T : Control
         {
             mHost.Controls.Add(inControl);
             mHost.Show();
             return inControl;
-        }
-
-        public void Dispose()
-        {
-            mHost.Dispose();
         }
 
         /// <summary>Paints the control into a bitmap and gives the colour at its centre.</summary>

@@ -15,9 +15,8 @@ namespace Tests
     /// <summary>
     /// The key panel as the example joins it: an FKeyGroup on a shown form.
     /// </summary>
-    public class FKeyGroupTests : IDisposable
+    public class FKeyGroupTests : UiTest
     {
-        private readonly Form mHost = new Form();
         private readonly FKeyGroup mGroup = new FKeyGroup();
 
         private void Show(FKeyProductType inType)
@@ -26,11 +25,6 @@ namespace Tests
             mHost.ClientSize = mGroup.Size;
             mHost.Controls.Add(mGroup);
             mHost.Show();
-        }
-
-        public void Dispose()
-        {
-            mHost.Dispose();
         }
 
         private FKeyGroupItem[] Items

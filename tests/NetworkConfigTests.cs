@@ -10,7 +10,7 @@ namespace Tests
     /// <summary>
     /// The Network Setting dialog as Program shows it, and the language file behind its texts.
     /// </summary>
-    public class NetworkConfigTests
+    public class NetworkConfigTests : UiTest
     {
         private static readonly string LANGUAGE_FILE = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "lang_en.ini");
 

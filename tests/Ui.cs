@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -17,6 +18,8 @@ namespace Tests
     internal static class Ui
     {
         private const BindingFlags ALL = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        private static readonly List<System.Windows.Forms.Timer> mWaiting = new List<System.Windows.Forms.Timer>();
 
         /// <summary>Calls a method such as the protected OnClick or OnMouseDown.</summary>
         public static object Call(object inTarget, string inMethod, params object[] inArgs)
@@ -49,23 +52,48 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs inAction on the modal form of type T as soon as one is open. Call it before the
-        /// code that shows the form and blocks.
+        /// Runs inAction on the modal form of type T as soon as one is open, within two seconds.
+        /// Call it before the code that shows the form and blocks. inAction should close the
+        /// form; one still open two seconds later is closed with Abort, so that the test fails
+        /// rather than hangs.
         /// </summary>
         public static void WhenModal<T>(Action<T> inAction) where T : Form
         {
+            DateTime lDeadline = DateTime.Now.AddSeconds(2);
+            T lForm = null;
             System.Windows.Forms.Timer lTimer = new System.Windows.Forms.Timer();
+            mWaiting.Add(lTimer);
             lTimer.Interval = 50;
             lTimer.Tick += delegate
             {
-                T lForm = Application.OpenForms.Cast<Form>().OfType<T>().FirstOrDefault(f => f.Modal);
+                if (lForm != null)
+                {
+                    if (DateTime.Now < lDeadline)
+                        return;
+                    lTimer.Dispose();
+                    if (lForm.Visible)
+                        lForm.DialogResult = DialogResult.Abort;
+                    return;
+                }
+                if (DateTime.Now > lDeadline)
+                {
+                    lTimer.Dispose();
+                    return;
+                }
+                lForm = Application.OpenForms.Cast<Form>().OfType<T>().FirstOrDefault(f => f.Modal);
                 if (lForm == null)
                     return;
-                lTimer.Stop();
-                lTimer.Dispose();
+                lDeadline = DateTime.Now.AddSeconds(2);
                 inAction(lForm);
             };
             lTimer.Start();
+        }
+
+        /// <summary>Ends the waits of WhenModal, so that none reaches the next test.</summary>
+        public static void StopWaiting()
+        {
+            mWaiting.ForEach(t => t.Dispose());
+            mWaiting.Clear();
         }
 
         /// <summary>Answers the next modal box, a message box for example.</summary>
@@ -83,6 +111,20 @@ namespace Tests
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
+        }
+    }
+
+    /// <summary>
+    /// A test with a form to show controls on; it ends the test's waits for dialogs.
+    /// </summary>
+    public abstract class UiTest : IDisposable
+    {
+        protected readonly Form mHost = new Form();
+
+        public void Dispose()
+        {
+            Ui.StopWaiting();
+            mHost.Dispose();
         }
     }
 }
