@@ -113,6 +113,11 @@ namespace Tests
             lIndicator.State = 2;
             lIndicator.Enabled = false;
             Assert.Equal(UNLIT, Painted(lIndicator));
+
+            // Without image names there is nothing to draw.
+            MultiStateControl lEmpty = Show(new MultiStateControl(null));
+            lEmpty.Size = new Size(4, 4);
+            Assert.Equal(Color.FromArgb(0, 0, 0), Painted(lEmpty));
         }
 
         [Fact]

@@ -104,6 +104,19 @@ namespace Tests
             Assert.Equal("PBX Hold", Key(4).Text);
             mGroup.SetData(3, "Hold", false, true, Color.Black, Color.Gainsboro);
             Assert.Equal("Hold", Key(4).Text);
+
+            // Data items carry their one-based key number.
+            List<int> lUpdated = new List<int>();
+            mGroup.DataUpdated += delegate(int inIndex, FKeyDataItem inItem) { lUpdated.Add(inIndex); };
+            FKeyDataItem lFirst = new FKeyDataItem();
+            lFirst.Number = 1;
+            lFirst.Label = "First";
+            FKeyDataItem lLast = new FKeyDataItem();
+            lLast.Number = 48;
+            lLast.Label = "Last";
+            mGroup.SetData(new[] { lFirst, lLast });
+            Assert.Equal("First", Key(1).Text);
+            Assert.Equal(new[] { 0, 47 }, lUpdated);
         }
 
         [Fact]

@@ -91,6 +91,9 @@ namespace Tests
             Assert.True(ImageUtility.LoadImage(lAssembly, "IpptCtrl.IpptImages", "page_normal.png", ref lImage));
             Assert.Equal(new Size(40, 16), lImage.Size);
             Image lLoaded = lImage;
+            Assert.False(ImageUtility.LoadImage(lAssembly, "IpptCtrl.Missing", "page_normal.png", ref lImage));
+            Assert.Same(lLoaded, lImage);
+            Assert.Equal(new Size(40, 16), lImage.Size);
             Assert.False(ImageUtility.LoadImage(lAssembly, "IpptCtrl.IpptImages", string.Empty, ref lImage));
             Assert.Same(lLoaded, lImage);
             Assert.False(ImageUtility.LoadImage(lAssembly, "IpptCtrl.IpptImages", "missing.png", ref lImage));

@@ -147,12 +147,13 @@ namespace IpptCtrl.Buttons
 
         /// <summary>
         /// The control owns its images and disposes them, so they must not be shared with other
-        /// controls.
+        /// controls. A button disposed while blinking stops getting timer pulses.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if ((disposing) && (mImages != null))
             {
+                TimerController.RemoveListener(this);
                 for (int iIndex = 0; iIndex < mImages.Length; ++iIndex)
                 {
                     if (mImages[iIndex] != null)

@@ -145,8 +145,10 @@ namespace IpptCtrl.Display
             // This is set before State, so the repaint that State triggers while disabled already
             // uses the new disabled index.
             DisabledIndex = inDisabledState;
-            // If inInitialState equals the current state, no repaint is triggered here.
+            // If inInitialState equals the current state, State triggers no repaint, so the new
+            // images are invalidated here.
             State = inInitialState;
+            Invalidate();
 
             return true;
         }
@@ -179,8 +181,8 @@ namespace IpptCtrl.Display
         protected bool DrawState(int inState, PaintEventArgs eArgs)
         {
             // Only the upper bound is checked; State and DisabledIndex never store a negative
-            // index.
-            if ((inState >= mImages.Length) || (mImages[inState] == null))
+            // index. Without images, as after SetStates with no names, nothing is drawn.
+            if ((mImages == null) || (inState >= mImages.Length) || (mImages[inState] == null))
                 return false;
 
             // The brush uses the image area matching the client size and draws only within the

@@ -118,8 +118,8 @@ namespace IpptCtrl.FlexibleKey
         {
             if (disposing)
             {
-                // Region is assigned by this control, so it is disposed here along with the menu
-                // and tool tip.
+                // Region is assigned by this control, so it is disposed here along with the menu,
+                // tool tip and config dialog.
                 if (this.Region != null)
                 {
                     this.Region.Dispose();
@@ -134,6 +134,11 @@ namespace IpptCtrl.FlexibleKey
                 {
                     mToolTip.Dispose();
                     mToolTip = null;
+                }
+                if (mConfigDialog != null)
+                {
+                    mConfigDialog.Dispose();
+                    mConfigDialog = null;
                 }
             }
 
@@ -193,6 +198,10 @@ namespace IpptCtrl.FlexibleKey
 
             mPageController = new FKeyPageController();
             mKeyList = new FKeyGroupItem[FKEY_DISPLAY_KEYS];
+            if (mConfigDialog != null)
+            {
+                mConfigDialog.Dispose();
+            }
 
             //~ Customize objects based on product type
             if (mProductType == FKeyProductType.NT136)
@@ -355,7 +364,7 @@ namespace IpptCtrl.FlexibleKey
             {
                 return;
             }
-            SetData(inDataItem.Number, inDataItem.Label, inDataItem.IsDataFromPbx, inDataItem.IsNumbered, inDataItem.ForeColor, inDataItem.BackColor);
+            SetData(inDataItem.Number - 1, inDataItem.Label, inDataItem.IsDataFromPbx, inDataItem.IsNumbered, inDataItem.ForeColor, inDataItem.BackColor);
         }
 
         public void SetData(FKeyDataItem[] inDataSet)

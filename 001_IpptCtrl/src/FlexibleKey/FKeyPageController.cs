@@ -115,6 +115,11 @@ namespace IpptCtrl.FlexibleKey
 		/// </summary>
 		public void CurrentPage(ref uint refCurrent, ref uint refFirst, ref uint refItems)
 		{
+			// A current page left past the last one by a lower ItemsMax is taken as the last page.
+			if(this.mPageCurrent >= this.Maximum)
+			{
+				this.mPageCurrent = this.Maximum - 1;
+			}
 			refCurrent = (uint)this.mPageCurrent;
 			refFirst = (uint)(this.mPageCurrent * this.ItemsPerPage);
 			if((this.ItemsMax - refFirst) < this.ItemsPerPage )

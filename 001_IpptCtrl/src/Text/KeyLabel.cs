@@ -367,7 +367,7 @@ namespace IpptCtrl.Text
 			this.mLabelNumber.Name = "mLabelNumber";
 			this.mLabelNumber.Size = new System.Drawing.Size(20, KeyLabel.DEFAULT_CONTROL_HEIGHT);
 			this.mLabelNumber.TabIndex = 0;
-			this.mLabelNumber.Text = "24";
+			this.mLabelNumber.Text = "0";
 			this.mLabelNumber.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
 			// mLabelText

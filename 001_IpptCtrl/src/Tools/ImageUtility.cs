@@ -100,14 +100,16 @@ namespace IpptCtrl.Tools
             try
             {
                 ResourceManager resources = new ResourceManager(inResRoot, inAssembly);
-                // The previous image is disposed before the new one is fetched.
+                // The previous image is disposed once the new one is fetched, so a failed fetch
+                // leaves it as it was.
+                Image lImage = (Image)resources.GetObject(inResName);
                 if (refImage != null) refImage.Dispose();
-                refImage = (Image)resources.GetObject(inResName);
+                refImage = lImage;
             }
             catch (Exception)
             {
                 // A missing resource file, or a resource that is not an Image, ends here with
-                // false.
+                // false and refImage unchanged.
                 return false;
             }
 
