@@ -83,7 +83,8 @@ namespace software_ippt {
 			this.label_PbxInfo = new System.Windows.Forms.Label();
 			this.button_Ok = new System.Windows.Forms.Button();
 			this.button_Cancel = new System.Windows.Forms.Button();
-			this.mErrorProvider = new System.Windows.Forms.ErrorProvider();
+			this.components = new System.ComponentModel.Container();
+			this.mErrorProvider = new System.Windows.Forms.ErrorProvider(this.components);
 			this.grpPbx.SuspendLayout();
 			this.SuspendLayout();
 			// 
