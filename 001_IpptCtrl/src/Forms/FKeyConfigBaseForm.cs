@@ -40,7 +40,7 @@ namespace IpptCtrl.Forms
         public abstract Color UserBackColor { get; set; }
 
         public abstract void SetConfigForm(
-            string inLabeluser, string inKeyNumber,
+            string inLabelUser, string inKeyNumber,
             string inForeColor, string inBackColor,
             string inLabelPbx, string inOK, string inCancel);
     }

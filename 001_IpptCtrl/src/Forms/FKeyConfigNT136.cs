@@ -207,11 +207,11 @@ namespace IpptCtrl.Forms
             }
         }
         public override void SetConfigForm(
-            string inLabeluser, string inKeyNumber,
+            string inLabelUser, string inKeyNumber,
             string inForeColor, string inBackColor,
             string inLabelPbx, string inOK, string inCancel)
         {
-            mlblKeyLabel.Text = inLabeluser;
+            mlblKeyLabel.Text = inLabelUser;
             mchkKeyNumber.Text = inKeyNumber;
             // A null caption hides the control it labels.
             if (inKeyNumber == null)

@@ -46,11 +46,11 @@ namespace IpptCtrl.Forms
         }
 
         public override void SetConfigForm(
-            string inLabeluser, string inKeyNumber,
+            string inLabelUser, string inKeyNumber,
             string inForeColor, string inBackColor,
             string inLabelPbx, string inOK, string inCancel)
         {
-            base.SetConfigForm(inLabeluser, inKeyNumber, inForeColor, inBackColor, inLabelPbx, inOK, inCancel);
+            base.SetConfigForm(inLabelUser, inKeyNumber, inForeColor, inBackColor, inLabelPbx, inOK, inCancel);
             mchkLabelPbx.Text = inLabelPbx;
         }
     }
