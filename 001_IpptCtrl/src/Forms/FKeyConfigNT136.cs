@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Text;
 using System.Drawing;
 
 namespace IpptCtrl.Forms
@@ -199,11 +198,9 @@ namespace IpptCtrl.Forms
             set
             {
                 base.UserNumber = value;
-                StringBuilder newTitle = new StringBuilder();
 				// FormTitle is a format string with the key number as {0}, so "Key {0}" with 7
 				// gives "Key 7".
-				newTitle.AppendFormat(FormTitle, value);
-                Text = newTitle.ToString();
+                Text = string.Format(FormTitle, value);
             }
         }
         public override void SetConfigForm(
