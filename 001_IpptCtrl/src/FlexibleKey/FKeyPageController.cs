@@ -62,7 +62,7 @@ namespace IpptCtrl.FlexibleKey
 				{
 					// Rounds up. For example, 24 items at 10 per page gives (24+9)/10 = 3 pages.
 					// Zero items, or zero per page, gives one page.
-					mPageMax = (uint)((this.ItemsMax + this.ItemsPerPage - 1)/this.ItemsPerPage);
+					mPageMax = (this.ItemsMax + this.ItemsPerPage - 1)/this.ItemsPerPage;
 					if(mPageMax == 0)
 					{
 						mPageMax = 1;
@@ -92,16 +92,16 @@ namespace IpptCtrl.FlexibleKey
 			this.mPageCurrent = (this.mPageCurrent+1)%this.Maximum;
 
 			refCurrent = this.mPageCurrent;
-			refFirst = (uint)(this.mPageCurrent * this.ItemsPerPage);
+			refFirst = this.mPageCurrent * this.ItemsPerPage;
 			// The last page gets the remainder. For example, 24 items at 10 per page on page 2
 			// gives first 20 and 4 items.
 			if((this.ItemsMax - refFirst) < this.ItemsPerPage )
 			{
-				refItems = (uint)(this.ItemsMax - refFirst);
+				refItems = this.ItemsMax - refFirst;
 			}
 			else
 			{
-				refItems = (uint)this.ItemsPerPage;
+				refItems = this.ItemsPerPage;
 			}
 			
 			if(this.mPageCurrent!=lPrevPage)
@@ -120,15 +120,15 @@ namespace IpptCtrl.FlexibleKey
 			{
 				this.mPageCurrent = this.Maximum - 1;
 			}
-			refCurrent = (uint)this.mPageCurrent;
-			refFirst = (uint)(this.mPageCurrent * this.ItemsPerPage);
+			refCurrent = this.mPageCurrent;
+			refFirst = this.mPageCurrent * this.ItemsPerPage;
 			if((this.ItemsMax - refFirst) < this.ItemsPerPage )
 			{
-				refItems = (uint)(this.ItemsMax - refFirst);
+				refItems = this.ItemsMax - refFirst;
 			}
 			else
 			{
-				refItems = (uint)this.ItemsPerPage;
+				refItems = this.ItemsPerPage;
 			}
 		}
 		#endregion
