@@ -10,7 +10,7 @@ namespace IpptCtrl.FlexibleKey
 	public class FKeyDataItem
 	{
 		#region Fields
-		public delegate void DataItemChangedHandler(int mKeyNumber);
+		public delegate void DataItemChangedHandler(int inKeyNumber);
 		protected string mKeyLabel = string.Empty;
 		protected string mKeyLabelPbx = string.Empty;
 		protected int mKeyNumber = -1;

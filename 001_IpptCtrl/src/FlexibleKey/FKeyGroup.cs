@@ -145,10 +145,10 @@ namespace IpptCtrl.FlexibleKey
             base.Dispose(disposing);
         }
 
-        public delegate void DataUpdateHandler(int mKeyNumber, FKeyDataItem mItemList);
+        public delegate void DataUpdateHandler(int inItemIndex, FKeyDataItem inDataItem);
         public event DataUpdateHandler DataUpdated;
 
-        public delegate void FKeyClickHandler(int mKeyNumber);
+        public delegate void FKeyClickHandler(int inItemIndex);
         public event FKeyClickHandler FKeyClicked;
 
         public delegate void PageClickHandler();
@@ -534,28 +534,28 @@ namespace IpptCtrl.FlexibleKey
             mKeyList[inKeyListIndex].Label.SetToolTip(mToolTip, mKeyList[inKeyListIndex].Label.Text);
         }
 
-        private void OnDataItemChanged(int mKeyNumber)
+        private void OnDataItemChanged(int inKeyNumber)
         {
-            // mKeyNumber is one-based. Displayed slots hold ascending numbers from the first slot
+            // inKeyNumber is one-based. Displayed slots hold ascending numbers from the first slot
             // to the last, so this range test skips the search for items on the other page. Slots
             // blanked by a page switch hold 0.
-            if (mKeyNumber >= mKeyList[KeyIndexMin].Label.Number && mKeyNumber <= mKeyList[KeyIndexMax].Label.Number)
+            if (inKeyNumber >= mKeyList[KeyIndexMin].Label.Number && inKeyNumber <= mKeyList[KeyIndexMax].Label.Number)
             {
                 for (int i = KeyIndexMin; i <= KeyIndexMax; i++)
                 {
-                    if (mKeyList[i].Label.Number == mKeyNumber)
+                    if (mKeyList[i].Label.Number == inKeyNumber)
                     {
-                        UpdateKeyLabel(i, mKeyNumber - 1);
+                        UpdateKeyLabel(i, inKeyNumber - 1);
                         break;
                     }
                 }
             }
 
             // Subscribers always get the zero-based item index, whether or not the item is on the
-            // current page. mKeyNumber must lie between 1 and the item count.
+            // current page. inKeyNumber must lie between 1 and the item count.
             if (DataUpdated != null)
             {
-                DataUpdated(mKeyNumber - 1, mItemList[mKeyNumber - 1]);
+                DataUpdated(inKeyNumber - 1, mItemList[inKeyNumber - 1]);
             }
         }
 
@@ -731,19 +731,19 @@ namespace IpptCtrl.FlexibleKey
 
 #region Mini MMC F-KEY
     public void ViewEditWind(int state, int fkey){
-		UInt32 page = 0,col =0, rel= 0; 
+		UInt32 page = 0, first = 0, items = 0;
 		mSelectedLabel = fkey;
-		mPageController.CurrentPage(ref page, ref col, ref rel);
+		mPageController.CurrentPage(ref page, ref first, ref items);
 		// fkey is a zero-based index over all items. Past the displayed slots it is reduced to a
-		// slot index, for example 30 becomes 6. The page switches when CurrentPage reports 0 in
-		// its second output. A first-page key while a later page is shown switches back.
+		// slot index, for example 30 becomes 6. The page switches when the current page starts at
+		// item 0. A first-page key while a later page is shown switches back.
 		if(mSelectedLabel > mKeyIndexMax)
 		{
 			mSelectedLabel -= (mKeyIndexMax + 1);
-			if(col == 0)
+			if(first == 0)
 				OnPageSwitchButtonClick(null,null);
 		}
-		else if( col >= mKeyIndexMax && mSelectedLabel <= mKeyIndexMax)
+		else if( first >= mKeyIndexMax && mSelectedLabel <= mKeyIndexMax)
 			OnPageSwitchButtonClick(null, null);
 		// States other than 1 and 2 only bring the key's page into view.
 		switch(state)
