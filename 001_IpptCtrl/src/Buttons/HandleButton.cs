@@ -174,7 +174,7 @@ namespace IpptCtrl.Buttons
 
             TextureBrush texBrush = new TextureBrush(mImages[(int)inState], ClientRectangle);
 
-            bool blnSizeChanged = false;
+            bool blnShapeChanged = false;
 
             // The shape changes only when the hook state differs from the last one drawn, not on
             // every paint.
@@ -187,13 +187,13 @@ namespace IpptCtrl.Buttons
 
                 mIsPrevOn = mIsOn;
 
-                blnSizeChanged = true;
+                blnShapeChanged = true;
             }
 
             // After a shape change the whole new region is painted, since the pending clip
             // rectangle may cover only part of it. Otherwise only the invalid area inside the
             // current clip is drawn.
-            if (blnSizeChanged)
+            if (blnShapeChanged)
                 eArgs.Graphics.SetClip(Region, System.Drawing.Drawing2D.CombineMode.Replace);
             else
                 eArgs.Graphics.SetClip(eArgs.ClipRectangle, System.Drawing.Drawing2D.CombineMode.Intersect);
